@@ -19,7 +19,8 @@ namespace command_animations.Tests
                 RedirectStandardOutput = true
             };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "command-animations.dll"));
-            start.Environment["DOTNET_SYSTEM_GLOBALIZATION_INVARIANT"] = "1";
+            //A culture with a comma as decimal separator: dots must still be read and written
+            start.Environment["LC_ALL"] = "de_DE.UTF-8";
             string output;
             using (Process process = Process.Start(start))
             {
@@ -80,8 +81,8 @@ namespace command_animations.Tests
         [Fact]
         public void WrongAnswersAreAskedAgain()
         {
-            var (config, output) = Run("check", "timescale", "fast", "1", "", "2", "x", "i", "1");
-            Assert.Equal(3, output.Split("Incorrect input!").Length - 1);
+            var (config, output) = Run("check", "timescale", "fast", "1", "", "2", "x", "i", "0", "1");
+            Assert.Equal(4, output.Split("Incorrect input!").Length - 1);
             string[] lines = config.Split('\n');
             Assert.Equal("set check0 \"timescale 1; wait 1; vstr check1\"", lines[^2]);
             Assert.Equal("set check1 \"timescale 2\"", lines[^1]);
