@@ -7,6 +7,9 @@ namespace command_animations
     {
         static void Main(string[] args)
         {
+            //Dots as decimal separators in what is read and written, whatever the system's culture
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
             //Настройка внешнего вида
             Console.BackgroundColor = ConsoleColor.Black;
             Console.ForegroundColor = ConsoleColor.Red;
@@ -34,7 +37,7 @@ namespace command_animations
                 try
                 {
                     Console.Write("Input the starting value: ");
-                    start_value = Convert.ToDouble(Console.ReadLine(), CultureInfo.InvariantCulture);
+                    start_value = Convert.ToDouble(Console.ReadLine());
                     Console.WriteLine();
                     break;
                 }
@@ -52,7 +55,7 @@ namespace command_animations
                 try
                 {
                     Console.Write("Input the ending value: ");
-                    end_value = Convert.ToDouble(Console.ReadLine(), CultureInfo.InvariantCulture);
+                    end_value = Convert.ToDouble(Console.ReadLine());
                     Console.WriteLine();
                     break;
                 }
@@ -89,7 +92,7 @@ namespace command_animations
                     try
                     {
                         Console.Write("Input the increment: ");
-                        user_input = Convert.ToDouble(Console.ReadLine(), CultureInfo.InvariantCulture);
+                        user_input = Convert.ToDouble(Console.ReadLine());
                         if (user_input == 0) throw new FormatException();
                         Console.WriteLine();
                         break;
@@ -111,7 +114,7 @@ namespace command_animations
                     try
                     {
                         Console.Write("Input the time in seconds: ");
-                        user_input = Convert.ToDouble(Console.ReadLine(), CultureInfo.InvariantCulture);
+                        user_input = Convert.ToDouble(Console.ReadLine());
                         Console.WriteLine();
                         break;
                     }
@@ -132,22 +135,22 @@ namespace command_animations
                 file.WriteLine("//Generated using the command-animations tool by zorby");
                 file.WriteLine("//Usage: bind a key to \"vstr " + configname + "0\" (example: bind F10 \"vstr " + configname + "0\")\n");
                 file.WriteLine("//Command: " + command);
-                file.WriteLine("//Starting value: " + Convert.ToString(start_value, CultureInfo.InvariantCulture));
-                file.WriteLine("//Ending value: " + Convert.ToString(end_value, CultureInfo.InvariantCulture));
-                file.WriteLine("//Duration: " + (iterations / 100).ToString(CultureInfo.InvariantCulture) + " seconds");
-                file.WriteLine("//Increment: " + Convert.ToString(increment, CultureInfo.InvariantCulture) + "\n");
+                file.WriteLine("//Starting value: " + Convert.ToString(start_value));
+                file.WriteLine("//Ending value: " + Convert.ToString(end_value));
+                file.WriteLine("//Duration: " + (iterations / 100).ToString() + " seconds");
+                file.WriteLine("//Increment: " + Convert.ToString(increment) + "\n");
                 double animation_value = start_value;
                 double iteration = 0;
                 string linetostore = "";
                 while (iteration < (iterations))
                 {
-                    linetostore = "set " + configname + Convert.ToString(iteration) + " \"" + command + " " + Convert.ToString(animation_value, CultureInfo.InvariantCulture) + "; wait 1; vstr " + configname + Convert.ToString((iteration + 1)) + "\"";
+                    linetostore = "set " + configname + Convert.ToString(iteration) + " \"" + command + " " + Convert.ToString(animation_value) + "; wait 1; vstr " + configname + Convert.ToString((iteration + 1)) + "\"";
                     file.WriteLine(linetostore);
                     iteration += 1;
                     if (start_value > end_value) animation_value = Math.Round((animation_value - increment), 10);
                     else if (start_value < end_value) animation_value = Math.Round((animation_value + increment), 10);
                 }
-                linetostore = "set " + configname + Convert.ToString(iteration) + " \"" + command + " " + Convert.ToString(end_value, CultureInfo.InvariantCulture) + "\"";
+                linetostore = "set " + configname + Convert.ToString(iteration) + " \"" + command + " " + Convert.ToString(end_value) + "\"";
                 file.Write(linetostore);
                 file.Flush();
             }
